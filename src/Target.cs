@@ -1,4 +1,3 @@
-using Facebook.Unity;
 using TMPro;
 using UnityEngine;
 
