@@ -67,7 +67,7 @@ public static class GameScene
         upgrades.Distances = new float[] { 300, 400, 500, 650, 800, 1000 };
         upgrades.Costs = new[] { 50, 100, 200, 400, 800, 1600 };
         upgrades.ButtonUpgrades = new[] { UpgradeButton("UpgradeDistance", ui.Home.transform), UpgradeButton("UpgradeBonus", ui.Home.transform) };
-        managers.AddComponent<SkinProgressManager>().Goals = new[] { 300, 500, 800, 1200, 1600 };
+        managers.AddComponent<SkinProgressManager>().Goals = new[] { 250, 500, 800, 1200, 1600 };
         var skins = new SkinParameter();
         for (int i = 0; i < 6; i++)
         {

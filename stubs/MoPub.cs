@@ -18,7 +18,7 @@ public class MoPub
 {
     public static void createBanner(string adUnit, MoPubAdPosition position) => MoPubManager.onAdLoadedEvent?.Invoke(adUnit);
     public static void showBanner(string adUnit, bool shouldShow) { if (shouldShow) MoPubManager.onAdLoadedEvent?.Invoke(adUnit); }
-    public static void destroyBanner(string adUnit) => Debug.Log("MoPub: banner destroyed for " + adUnit);
+    public static void destroyBanner(string adUnit) => Debug.Log("MoPub: destroyBanner " + adUnit);
     public static void requestInterstitialAd(string adUnit, string keywords) => MoPubManager.onInterstitialLoadedEvent?.Invoke(adUnit);
     public static void showInterstitialAd(string adUnit) => MoPubManager.onInterstitialDismissedEvent?.Invoke(adUnit);
     public static void requestRewardedVideo(string adUnit) => MoPubManager.onRewardedVideoLoadedEvent?.Invoke(adUnit);
@@ -33,7 +33,7 @@ public class MoPub
 public class MoPubWrapper
 {
     public static void InitializeMoPubManager() => Debug.Log("MoPub: initialized");
-    public static void loadBannerPluginsForAdUnits(string adUnit) => Debug.Log("MoPub: banner plug-ins for " + adUnit);
-    public static void loadInterstitialPluginsForAdUnits(string adUnit) => Debug.Log("MoPub: interstitial plug-ins for " + adUnit);
-    public static void loadRewardedVideoPluginsForAdUnits(string adUnit) => Debug.Log("MoPub: rewarded video plug-ins for " + adUnit);
+    public static void loadBannerPluginsForAdUnits(string adUnit) => Debug.Log("MoPub: banner " + adUnit);
+    public static void loadInterstitialPluginsForAdUnits(string adUnit) => Debug.Log("MoPub: interstitial " + adUnit);
+    public static void loadRewardedVideoPluginsForAdUnits(string adUnit) => Debug.Log("MoPub: rewarded video " + adUnit);
 }

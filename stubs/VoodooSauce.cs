@@ -23,12 +23,7 @@ public static class VoodooSauce
     public static string GetPlayerCohort() => PlayerPrefs.GetString("VoodooSauce_Cohort", "");
     public static bool IsPremium() => PlayerPrefs.GetInt("VoodooSauce_Premium", 0) == 1;
 
-    public static void EnablePremium()
-    {
-        PlayerPrefs.SetInt("VoodooSauce_Premium", 1);
-        if (_adsReady)
-            CalvoVex.HideBanner();
-    }
+    public static void EnablePremium() { PlayerPrefs.SetInt("VoodooSauce_Premium", 1); HideBanner(); }
 
     public static void RegisterPurchaseDelegate(IPurchaseDelegate purchaseDelegate) => _purchaseDelegate = purchaseDelegate;
 
@@ -50,7 +45,8 @@ public static class VoodooSauce
     public static void ShowBanner()
     {
         InitAds();
-        CalvoVex.ShowBanner(null);
+        if (!IsPremium())
+            CalvoVex.ShowBanner(null);
     }
 
     public static void ShowInterstitial(Action onComplete)

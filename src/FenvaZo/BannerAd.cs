@@ -50,20 +50,16 @@ namespace FenvaZo
 
         private void Fetch()
         {
-            // A retry coming after Hide or Destroy must not show a banner again.
-            if (!_wanted)
-                return;
-
-            _created = true;
-            MoPub.createBanner(_adUnit, MoPubAdPosition.BottomCenter);
+            // A retry coming after Hide or Destroy must not show the banner again.
+            _created = _wanted;
+            if (_wanted)
+                MoPub.createBanner(_adUnit, MoPubAdPosition.BottomCenter);
         }
 
         private void OnMoPubLoadedEvent(string adUnit)
         {
             if (adUnit != _adUnit)
-            {
                 return;
-            }
 
             Action onAdShown = OnAdShown;
             OnAdShown = null;
@@ -74,15 +70,11 @@ namespace FenvaZo
         private void OnMoPubFailedEvent(string errorMsg)
         {
             if (!errorMsg.Contains(_adUnit))
-            {
                 return;
-            }
 
-            Debug.Log("Banner for ad unit " + _adUnit + " failed to load.");
             _created = false;
             if (!CalvoVex.AutoFetch)
                 return;
-
             if (Application.internetReachability == NetworkReachability.NotReachable)
                 CyveBexBehaviour.InvokeAfter(Fetch, 1.0f);
             else

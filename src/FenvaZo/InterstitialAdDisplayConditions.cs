@@ -9,7 +9,7 @@ namespace FenvaZo
     public class InterstitialAdDisplayConditions
     {
         private int _delayBeforeFirst, _delayBetween, _maxGames, _gamesSinceAd;
-        private float _createdAt, _lastAdAt;
+        private float _since = Time.time;
         private bool _adShown;
 
         public InterstitialAdDisplayConditions() : this(30, 30, 3)
@@ -21,21 +21,17 @@ namespace FenvaZo
             _delayBeforeFirst = delayInSecondsBeforeFirstInterstitialAd;
             _delayBetween = delayInSecondsBetweenInterstitialAds;
             _maxGames = maxGamesBetweenInterstitialAds;
-            _createdAt = Time.time;
         }
 
         public bool AreConditionsMet()
         {
-            if (!_adShown)
-                return Time.time - _createdAt >= _delayBeforeFirst;
-
-            return Time.time - _lastAdAt >= _delayBetween || _gamesSinceAd >= _maxGames;
+            float waited = Time.time - _since;
+            return _adShown ? waited >= _delayBetween || _gamesSinceAd >= _maxGames : waited >= _delayBeforeFirst;
         }
 
         public void InterstitialDisplayed()
         {
             _adShown = true;
-            _lastAdAt = Time.time;
             _gamesSinceAd = 0;
         }
 

@@ -58,8 +58,12 @@ namespace FenvaZo
 
         private void OnMoPubLoadedEvent(string adUnit)
         {
-            if (adUnit == _adUnit)
-                _isLoaded = true;
+            _isLoaded |= adUnit == _adUnit;
+        }
+
+        private void OnMoPubRewardEvent(string adUnit, string label, float amount)
+        {
+            _rewarded |= adUnit == _adUnit;
         }
 
         private void OnMoPubExpiredEvent(string adUnit)
@@ -68,18 +72,10 @@ namespace FenvaZo
                 Fetch();
         }
 
-        private void OnMoPubRewardEvent(string adUnit, string label, float amount)
-        {
-            if (adUnit == _adUnit)
-                _rewarded = true;
-        }
-
         private void OnMoPubClosedEvent(string adUnit)
         {
             if (adUnit != _adUnit)
-            {
                 return;
-            }
 
             Fetch();
             Action<bool> onComplete = OnComplete;
@@ -90,12 +86,9 @@ namespace FenvaZo
 
         private void OnMoPubFailedEvent(string errorMsg)
         {
+            // Offline, it waits one second before retrying, as InterstitialAd does.
             if (!errorMsg.Contains(_adUnit))
-            {
                 return;
-            }
-
-            Debug.Log("Rewarded video for ad unit " + _adUnit + " failed to load.");
             if (Application.internetReachability == NetworkReachability.NotReachable)
                 CyveBexBehaviour.InvokeAfter(Fetch, 1.0f);
             else

@@ -72,7 +72,7 @@ namespace UnityEngine
             Time.deltaTime = 0.02f * Time.timeScale;
             now += Time.deltaTime;
             List<MonoBehaviour> live = Live<MonoBehaviour>().ToList();
-            foreach (MonoBehaviour behaviour in live.Where(b => !b.started))
+            foreach (MonoBehaviour behaviour in live.Where(b => !b.started && b.gameObject.IsLive))
             {
                 behaviour.started = true;
                 Call(behaviour, "Start");

@@ -302,7 +302,17 @@ namespace UnityEngine
         public Vector3 position
         {
             get { return _parent == null ? localPosition : _parent.position + _parent.rotation * Vector3.Scale(_parent.lossyScale, localPosition); }
-            set { localPosition = _parent == null ? value : Vector3.Divide(Quaternion.Inverse(_parent.rotation) * (value - _parent.position), _parent.lossyScale); }
+            set
+            {
+                // Moving a transform teleports its rigidbody: no sweep from where it was.
+                Place(value);
+                GetComponent<Rigidbody>()?._last = null;
+            }
+        }
+
+        internal void Place(Vector3 value)
+        {
+            localPosition = _parent == null ? value : Vector3.Divide(Quaternion.Inverse(_parent.rotation) * (value - _parent.position), _parent.lossyScale);
         }
 
         public Quaternion rotation

@@ -17,7 +17,7 @@ namespace UnityEngine
         public Vector3 position
         {
             get { return transform.position; }
-            set { transform.position = value; }
+            set { transform.Place(value); }
         }
 
         public Quaternion rotation
