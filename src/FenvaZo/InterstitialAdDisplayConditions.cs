@@ -32,6 +32,7 @@ namespace FenvaZo
         public void InterstitialDisplayed()
         {
             _adShown = true;
+            _since = Time.time;
             _gamesSinceAd = 0;
         }
 
