@@ -31,7 +31,7 @@ namespace DG.Tweening
         private bool Step()
         {
             _elapsed += Time.deltaTime;
-            float t = _duration <= 0 ? 1 : Mathf.Min(1, _elapsed / _duration);
+            float t = _elapsed >= _duration - 1e-4f ? 1 : _elapsed / _duration;
             _apply(t);
             if (t < 1)
             {

@@ -186,7 +186,7 @@ namespace UnityEngine
 
         private static bool Due(Timed timed)
         {
-            return timed.at <= now + 1e-6;
+            return timed.at <= now + 1e-3;
         }
     }
 

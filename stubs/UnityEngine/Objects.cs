@@ -275,7 +275,7 @@ namespace UnityEngine
     {
         public void Invoke(string methodName, float time)
         {
-            Host.invokes.Add(new Host.Timed { at = Time.time + time, owner = this, method = methodName });
+            Host.invokes.Add(new Host.Timed { at = Host.now + time, owner = this, method = methodName });
         }
 
         public void StartCoroutine(IEnumerator routine)
