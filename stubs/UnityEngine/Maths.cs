@@ -30,11 +30,6 @@ namespace UnityEngine
         {
             return new Vector2(Mathf.Lerp(a.x, b.x, t), Mathf.Lerp(a.y, b.y, t));
         }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
-        }
     }
 
     public struct Vector3
@@ -241,11 +236,6 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return new Color(from.r + (to.r - from.r) * t, from.g + (to.g - from.g) * t, from.b + (to.b - from.b) * t, from.a + (to.a - from.a) * t);
         }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-        }
     }
 
     public struct GradientColorKey
@@ -269,14 +259,7 @@ namespace UnityEngine
 
         public Color Evaluate(float time)
         {
-            int i = Array.FindIndex(colorKeys, k => k.time >= time);
-            if (i <= 0)
-            {
-                return i == 0 ? colorKeys[0].color : colorKeys[colorKeys.Length - 1].color;
-            }
-
-            GradientColorKey from = colorKeys[i - 1], to = colorKeys[i];
-            return Color.Lerp(from.color, to.color, (time - from.time) / (to.time - from.time));
+            return AnimationCurve.Between(colorKeys, time, k => k.time, (from, to, t) => Color.Lerp(from.color, to.color, t));
         }
     }
 
@@ -302,14 +285,23 @@ namespace UnityEngine
 
         public float Evaluate(float time)
         {
-            int i = Array.FindIndex(keys, k => k.time >= time);
+            return Between(keys, time, k => k.time, (from, to, t) => Mathf.Lerp(from.value, to.value, t));
+        }
+
+        /// <summary>
+        /// Interpolates between the keys on either side of the time; the end keys hold outside them.
+        /// </summary>
+        internal static T Between<TKey, T>(TKey[] keys, float time, Func<TKey, float> keyTime, Func<TKey, TKey, float, T> lerp)
+        {
+            int i = Array.FindIndex(keys, k => keyTime(k) >= time);
             if (i <= 0)
             {
-                return i == 0 ? keys[0].value : keys[keys.Length - 1].value;
+                TKey end = keys[i == 0 ? 0 : keys.Length - 1];
+                return lerp(end, end, 0);
             }
 
-            Keyframe from = keys[i - 1], to = keys[i];
-            return Mathf.Lerp(from.value, to.value, (time - from.time) / (to.time - from.time));
+            TKey from = keys[i - 1], to = keys[i];
+            return lerp(from, to, (time - keyTime(from)) / (keyTime(to) - keyTime(from)));
         }
     }
 }
