@@ -258,8 +258,7 @@ public static class GameScene
 
     private static GameObject Prefab(string name)
     {
-        var prefab = new GameObject(name) { isPrefab = true };
-        return prefab;
+        return new GameObject(name) { isPrefab = true };
     }
 
     private static GameObject Make(string name, Transform parent = null, bool ui = false)

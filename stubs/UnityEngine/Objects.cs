@@ -253,7 +253,6 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
 
         public T GetComponent<T>()
         {
