@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -10,7 +9,7 @@ static class Game
 {
     public static void Start(Action saves = null)
     {
-        Environment.SetEnvironmentVariable("GAME_PREFS", Path.Combine(Path.GetTempPath(), "game-tests-prefs.txt"));
+        Setup.Saves();
         PlayerPrefs.DeleteAll();
         saves?.Invoke();
         UnityEngine.Random.InitState(7);
