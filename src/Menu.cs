@@ -111,7 +111,7 @@ public class Menu : MonoBehaviour
         Invoke("DelayedHide", 0.50f);
 
         // The flag flips at once, while the content is only deactivated when DelayedHide runs half
-        // a second later.
+        // a second later, and only if the menu has not been reopened by then.
         _isOpened = false;
     }
 
@@ -121,7 +121,8 @@ public class Menu : MonoBehaviour
     private void DelayedHide()
     {
         //On cache le contenu
-        SettingContent.SetActive(false);
+        if (!_isOpened)
+            SettingContent.SetActive(false);
     }
 
 }

@@ -110,6 +110,9 @@ public class EngineTests
         Game.Do("wait 0.1");
         Assert.False(menu.SettingContent.activeSelf);
         Assert.Equal(0f, menu.Icons[0].color.a);
+
+        Game.Do("click Menu.TriggerMenu", "click Menu.TriggerMenu", "click Menu.TriggerMenu", "wait 0.6");
+        Assert.True(menu.SettingContent.activeSelf);
     }
 
     [Fact]
