@@ -190,7 +190,7 @@ public class UIManager: UIManagerBase
 
 	/// <summary>
 	/// Re-checks ad availability every 0.5 s by starting itself again while the popup is active.
-	/// The check runs after the wait, so one last update happens after the popup is hidden.
+	/// Hiding the popup stops the polling.
 	/// </summary>
 	private IEnumerator CheckForRewarded()
 	{
@@ -217,7 +217,7 @@ public class UIManager: UIManagerBase
 
 	public void HidePassiveReward()
 	{
-		StopCoroutine(CheckForRewarded());
+		StopAllCoroutines();
 		PassiveGenerationPopup.SetActive(false);
 	}
 
@@ -277,7 +277,7 @@ public class UIManager: UIManagerBase
 
 	public void HideTargetBar()
 	{
-		TargetBar.gameObject.SetActive(true);
+		TargetBar.gameObject.SetActive(false);
 
 		Score.gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(Score.gameObject.GetComponent<RectTransform>().anchoredPosition.x, -28);
 		MenuContainer.anchoredPosition                                  = new Vector2(MenuContainer.anchoredPosition.x, -28);

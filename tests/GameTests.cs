@@ -12,6 +12,7 @@ public class GameTests
     public void PullingTheStickAimsAndReleasingShoots()
     {
         Game.Start();
+        Assert.False(UI.TargetBar.gameObject.activeSelf);
         Game.Do("stick 0.5 -0.5");
         Assert.False(UI.Home.activeSelf);
         Assert.True(UI.TutoGame.activeSelf);

@@ -53,6 +53,7 @@ public class ProgressTests
     public void ReachingTheGoalLevelsUpAndUnlocksTheNextSkin()
     {
         Game.Start(() => PlayerPrefs.SetString("VoodooSauce_Cohort", "SkinProgress"));
+        Assert.True(UI.TargetBar.gameObject.activeSelf);
         Game.ClearTargets();
         Game.Do("stick 0 -1", "release", "wait 0.1");
         Assert.Equal("25", UI.TargetBar.GoalCounter.text);

@@ -282,9 +282,9 @@ namespace UnityEngine
             Host.Resume(new Host.Timed { owner = this, routine = routine });
         }
 
-        public void StopCoroutine(IEnumerator routine)
+        public void StopAllCoroutines()
         {
-            Host.coroutines.RemoveAll(c => c.routine == routine);
+            Host.coroutines.RemoveAll(c => c.owner == this);
         }
     }
 
