@@ -30,6 +30,8 @@ public class Bonus : MonoBehaviour
             else
                 transform.position = new Vector3(0f, transform.position.y, transform.position.z);
         }
+
+        _repositionCount = 0;
     }
 
     public bool CheckPosition()

@@ -11,6 +11,7 @@ using DG.Tweening;
 using UnityEngine;
 
 using System;
+using System.Globalization;
 
 
 ////////////////////////////
@@ -199,9 +200,8 @@ public class Player : MonoBehaviour
             Invoke("EnableBoxCollider", 0.5f);
         }
 
-        // If the parse fails, creationDate stays DateTime.MinValue and any later creation date
-        // then turns on smooth steering.
-        DateTime.TryParse("05/07/2018", out DateTime creationDate);
+        // Read month first whatever the device's culture: 7 May 2018.
+        DateTime.TryParse("05/07/2018", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime creationDate);
 
         if (GameManager.instance.CreationDate.CompareTo(creationDate) > 0)
         {
