@@ -21,7 +21,7 @@ public class Bonus : MonoBehaviour
 
         if (positionIsGood == false)
         {
-            transform.position = new Vector3(Random.Range(-5f,5f), transform.position.y, transform.position.z); ;
+            transform.position = new Vector3(Random.Range(-5f,5f), transform.position.y, transform.position.z);
 
             // Retries are capped at 20. If no clear spot turns up, the bonus falls back to x = 0
             // even if that spot is blocked.
@@ -39,19 +39,19 @@ public class Bonus : MonoBehaviour
         Collider[] result = Physics.OverlapSphere(transform.position, 2f);
         if (result.Length > 0)
         {
-            bool goodtoGo = false;
+            bool touchesTarget = false;
             foreach (Collider g in result)
             {
                 // Any non-center target collider within 2 units rejects the spot; TargetCenter
                 // colliders alone do not.
                 if (g.CompareTag("Target") && !g.CompareTag("TargetCenter"))
                 {
-                    goodtoGo = true; //On est pas bon on y touche 
+                    touchesTarget = true; //On est pas bon on y touche 
                     break;
                 }
             }
 
-            if (goodtoGo)
+            if (touchesTarget)
                 return false;
         }
 
