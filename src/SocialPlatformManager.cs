@@ -48,10 +48,9 @@ public class SocialPlatformManager : MonoBehaviour
     {
         if (Social.localUser.authenticated)
         {
-            long lScore = score;
             // Scores are reported only when the user is signed in; otherwise the call does
             // nothing.
-            Social.ReportScore(lScore, "YOUR_LEADERBOARD_ID", ScoreReported);
+            Social.ReportScore(score, "YOUR_LEADERBOARD_ID", ScoreReported);
         }
     }
 

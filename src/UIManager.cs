@@ -114,7 +114,7 @@ public class UIManager: UIManagerBase
 
 		// FadeTuto leaves these at zero alpha, so they are reset to opaque white each time the
 		// tutorial is shown again.
-		Color c = TutoText.color = TutoImages[1].color = TutoImages[0].color = Color.white;
+		TutoText.color = TutoImages[1].color = TutoImages[0].color = Color.white;
 
 		// Starts 2 s after the tutorial appears, and the fade itself lasts 1 s.
 		Invoke("FadeTuto", 2f);
