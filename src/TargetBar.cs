@@ -52,8 +52,8 @@ public class TargetBar : MonoBehaviour
 
         // The goal is in world units and the score is in units of ten. Example: a goal of 500
         // shows as 50.
-        GoalCounter.text = Mathf.RoundToInt((float)(goal / 10)).ToString();
-        Score.text = Mathf.RoundToInt((float)Mathf.Min(score, goal / 10)).ToString();
+        GoalCounter.text = Mathf.RoundToInt(goal / 10).ToString();
+        Score.text = Mathf.RoundToInt(Mathf.Min(score, goal / 10)).ToString();
 
         ScoreGauge.fillAmount = currentValue;
         ScoreCounter.anchorMin = new Vector2(currentValue, ScoreCounter.anchorMin.y);
@@ -71,6 +71,6 @@ public class TargetBar : MonoBehaviour
 
         // Replace only works while "{X}" is still in the text, so the first call fixes the goal
         // value shown.
-        NextLevelTxt.text = NextLevelTxt.text.Replace("{X}", Mathf.RoundToInt((float)(goal / 10)).ToString());
+        NextLevelTxt.text = NextLevelTxt.text.Replace("{X}", Mathf.RoundToInt(goal / 10).ToString());
     }
 }
