@@ -82,7 +82,7 @@ public class Player : MonoBehaviour
     public BowString String2;
 
     /**
-    * The athan root object that contains to skin of the player
+    * The root object that contains the skin of the player
     */
     public GameObject SkinContainer;
 
@@ -236,7 +236,6 @@ public class Player : MonoBehaviour
             float percentageParabole = _distanceTravelled / _distanceToRun;
 
             Vector3 m_vector = new Vector3(CnInputManager.GetAxis("Horizontal"), CnInputManager.GetAxis("Vertical"), 0.0f);
-            var newHeight = distanceRatio.Evaluate(percentageParabole);
 
             // For the first 30% of the run the speed moves from _speed toward 250; after that it
             // is capped at 250. In both cases it falls toward 30 as the run goes on. Example:
@@ -396,7 +395,7 @@ public class Player : MonoBehaviour
                 inCenter = true;
             }
 
-            if (collider.gameObject.transform.parent.parent.gameObject.GetComponent<Target>().IsGold)
+            if (collider.transform.parent.parent.GetComponent<Target>().IsGold)
             {
                 golden = true;
             }
