@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds only a Size and an Offset; nothing here reads them.
+/// A track section: LevelManager chains sections by their Size and Offset.
 /// </summary>
 public class Pattern : MonoBehaviour
 {
